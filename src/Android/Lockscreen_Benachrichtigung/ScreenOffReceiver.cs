@@ -1,0 +1,21 @@
+using Android.App;
+using Android.Content;
+
+namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
+{
+    [BroadcastReceiver(Name = "com.LockScreenBenachrichtigung.ScreenOffReceiver",Exported = false)]
+    [IntentFilter(new[] { Intent.ActionScreenOff })]
+    public class ScreenOffReceiver : BroadcastReceiver
+    {
+        // StartActivity returns before the activity exists, so ShowNotification uses whatever
+        // Instanz is already set. Title and text are fixed placeholders.
+        public override void OnReceive(Context context, Intent intent)
+        {
+            Strings.Title = "Title";
+            Strings.Content = "Nachricht";
+            var benachrichtigungIntent = Intents.GetLockScreenActivityIntent();
+            context.StartActivity(benachrichtigungIntent);
+            LockScreenActivity.Instanz.ShowNotification(Strings.Title, Strings.Content);
+        }
+    }
+}

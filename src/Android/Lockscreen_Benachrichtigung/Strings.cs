@@ -1,0 +1,87 @@
+using System;
+using Android.App;
+using Android.Content;
+
+namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
+{
+    /// <summary>
+    /// Process-wide static state shared by the activity, the receiver and the service.
+    /// </summary>
+    class Strings
+    {
+        public static string Title = "";
+        public static string Content = "";
+
+
+        /// <summary>
+        /// Example: package "a.b" gives "a.b.MainActivity". Application.Context must exist when
+        /// Strings is first touched.
+        /// </summary>
+        public static string MainActivityName = $"{Application.Context.PackageName}.MainActivity";
+        public static string PackageName = Application.Context.PackageName;
+        /// <summary>
+        /// These names must match the Name values in the [Service] and [Activity] attributes.
+        /// Intents repeats them as literals, so a rename has to change both.
+        /// </summary>
+        public const string ServiceName = "com.LockScreenBenachrichtigung.Serv";
+        public const string LockScreenActivityName = "com.LockScreenBenachrichtigung.LockScreenActivity";
+
+
+
+
+        /// <summary>
+        /// Serv adds the overlay in OnStartCommand only while this is true.
+        /// </summary>
+        public static bool ShowView = false;
+
+    }
+
+    class Intents
+    {
+        public static Intent GetMainActivityIntent()
+        {
+
+            var name = new Intent(Intent.CategoryLauncher);
+            name.SetClassName(Strings.PackageName, Strings.MainActivityName);
+            // NewTask allows a start from a non-activity context. ClearTop with SingleTop reuses a
+            // running instance.
+            name.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask | ActivityFlags.ClearTop);
+
+            return name;
+        }
+
+        public static Intent GetBenachrichtigungsServiceIntent()
+        {
+            var name = new Intent(Intent.CategoryLauncher);
+            name.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.Serv");
+            name.SetFlags(ActivityFlags.NewTask |
+                          ActivityFlags.BroughtToFront |
+                          ActivityFlags.ReorderToFront |
+                          ActivityFlags.ClearTask);
+
+            return name;
+        }
+
+        public static Intent GetLockScreenActivityIntent()
+        {
+            var name = new Intent(Intent.CategoryLauncher);
+            name.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.LockScreenActivity");
+            name.SetFlags(ActivityFlags.SingleTop |
+                          ActivityFlags.ReorderToFront);
+
+            return name;
+        }
+
+        public static Intent GetOverlayPermissionIntent()
+        {
+            // The "package:" URI opens the overlay setting for this app only.
+            var name = new Intent(global::Android.Provider.Settings.ActionManageOverlayPermission, global::Android.Net.Uri.Parse("package:" + Strings.PackageName));
+            name.SetFlags(ActivityFlags.NewTask);
+
+
+            return name;
+        }
+
+
+    }
+}

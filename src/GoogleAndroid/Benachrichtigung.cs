@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using AndroidX.Core.App;
+using IXRITRA.XF.Funktionen.Interfaces;
+using Xamarin.Essentials;
+
+namespace IXRITRA.XF.Platform.GoogleAndroid
+{    public class Benachrichtigung : IBenachrichtigung
+    {
+        /// <summary>
+        /// Channels exist only from API 26. The id is the hash of the name, so
+        /// BenachrichtigungSenden must get the same name to hit this channel. Creating an existing
+        /// id again updates its name and description.
+        /// </summary>
+        public void KanalErstellen(string name, string Bezeichnung)
+        {
+            if ((int)Build.VERSION.SdkInt >= 26)
+            {
+                var channelId = name.GetHashCode().ToString();
+
+                NotificationManager notificationManager = (NotificationManager)Xamarin.Essentials.Platform.AppContext.GetSystemService(Context.NotificationService);
+                NotificationChannel notificationChannel = new NotificationChannel(channelId, name, NotificationImportance.Default);
+                notificationChannel.LockscreenVisibility = NotificationVisibility.Public;
+                notificationChannel.Description = Bezeichnung;
+                notificationManager.CreateNotificationChannel(notificationChannel);
+            }
+
+        }
+
+        public void BenachrichtigungSenden(int Icon, string kanalName, string Title, string NotificationText)
+        {
+            BenachrichtigungSenden(Icon, kanalName, Title, NotificationText, null, null);
+        }
+        
+        /// <summary>
+        /// The notification id is always 2, so each call replaces the previous notification.
+        /// </summary>
+        public void BenachrichtigungSenden(int Icon, string kanalName, string Title, string NotificationText, string Button, Action ButtonClick)
+        {
+            var channelId = kanalName.GetHashCode().ToString();
+            
+            NotificationManager notificationManager = (NotificationManager)Xamarin.Essentials.Platform.AppContext.GetSystemService(Context.NotificationService);
+            NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(Xamarin.Essentials.Platform.AppContext, channelId)
+                 .SetSmallIcon(Icon)
+                 .SetContentTitle(Title)
+                 .SetContentText(NotificationText);
+
+            notificationManager.Notify(2, notificationBuilder.Build());
+
+
+            
+        }
+    }
+
+    [BroadcastReceiver]
+    public class BenachrichtungsEmpfänger : BroadcastReceiver
+    {
+
+
+        public Dictionary<string, Action> IntentButton = new Dictionary<string, Action>();
+        public override void OnReceive(Context context, Intent intent)
+        {
+           
+
+        }
+
+    }
+}
