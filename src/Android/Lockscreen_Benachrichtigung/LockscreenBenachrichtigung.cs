@@ -3,7 +3,7 @@ using IXRITRA.XF.Klassen.Lockscreen_Benachrichtigung;
 
 namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
 {
-    class LockscreenBenachrichtigung : ILockscreenBenachrichtigung
+    public class LockscreenBenachrichtigung : ILockscreenBenachrichtigung
     {
         public LockscreenBenachrichtigung()
         {

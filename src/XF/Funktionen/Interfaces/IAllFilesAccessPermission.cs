@@ -1,0 +1,9 @@
+namespace IXRITRA.XF.Funktionen.Interfaces
+{
+    public interface IAllFilesAccessPermission
+    {
+        bool MindestAndroidVersion();
+        void RechteAnfordern();
+        bool RechteVorhanden();
+    }
+}

@@ -1,0 +1,9 @@
+namespace IXRITRA.XF.Funktionen.Netzwerk
+{
+    public enum eNetzwerkStatus
+    {
+        Closed,
+        WifiActivated,
+        MobileDataActivated
+    }
+}

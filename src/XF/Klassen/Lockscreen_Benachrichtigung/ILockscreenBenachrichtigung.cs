@@ -1,0 +1,7 @@
+namespace IXRITRA.XF.Klassen.Lockscreen_Benachrichtigung
+{
+    public interface ILockscreenBenachrichtigung
+    {
+        void ZeigeBenachrichtigung(string Title, string content);
+    }
+}
