@@ -211,8 +211,8 @@ namespace Android.Media
             using (var output = new MemoryStream())
             {
                 output.Write(jpeg, 0, 2);
-                var length = exif.Length + 2;
-                output.Write(new byte[] { 0xFF, 0xE1, (byte)(length >> 8), (byte)length });
+                var length = exif.Length + 8;
+                output.Write(new byte[] { 0xFF, 0xE1, (byte)(length >> 8), (byte)length, (byte)'E', (byte)'x', (byte)'i', (byte)'f', 0, 0 });
                 output.Write(exif);
                 var position = 2;
                 while (jpeg[position] == 0xFF && jpeg[position + 1] >= 0xE0 && jpeg[position + 1] <= 0xEF)

@@ -10,6 +10,8 @@ using Xamarin.Essentials;
 namespace IXRITRA.XF.Platform.GoogleAndroid
 {    public class Benachrichtigung : IBenachrichtigung
     {
+        readonly BenachrichtungsEmpfänger empfänger = new BenachrichtungsEmpfänger();
+
         /// <summary>
         /// Channels exist only from API 26. The id is the hash of the name, so
         /// BenachrichtigungSenden must get the same name to hit this channel. Creating an existing
@@ -48,6 +50,16 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
                  .SetContentTitle(Title)
                  .SetContentText(NotificationText);
 
+            // A tap on the button broadcasts its action to the one receiver, which runs ButtonClick.
+            if (Button != null)
+            {
+                var action = AppInfo.PackageName + ".Benachrichtigung." + Button;
+                if (!empfänger.IntentButton.ContainsKey(action))
+                    Xamarin.Essentials.Platform.AppContext.RegisterReceiver(empfänger, new IntentFilter(action));
+                empfänger.IntentButton[action] = ButtonClick;
+                notificationBuilder.AddAction(0, Button, PendingIntent.GetBroadcast(Xamarin.Essentials.Platform.AppContext, 0, new Intent(action), PendingIntentFlags.Immutable));
+            }
+
             notificationManager.Notify(2, notificationBuilder.Build());
 
 
@@ -63,8 +75,8 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
         public Dictionary<string, Action> IntentButton = new Dictionary<string, Action>();
         public override void OnReceive(Context context, Intent intent)
         {
-           
-
+            if (IntentButton.TryGetValue(intent.Action, out var buttonClick))
+                buttonClick?.Invoke();
         }
 
     }

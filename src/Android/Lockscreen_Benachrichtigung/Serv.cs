@@ -111,7 +111,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            ShowView = false;
+            Strings.ShowView = false;
 
             try
             {
