@@ -99,7 +99,7 @@ namespace Android.App
         public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
     }
 
-    public enum StartCommandResult { NotSticky = 2, Sticky = 1 }
+    public enum StartCommandResult { Sticky = 1 }
 
     [Flags]
     public enum StartCommandFlags { Redelivery = 1, Retry = 2 }

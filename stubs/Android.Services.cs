@@ -86,7 +86,7 @@ namespace Android.Net.Wifi
 
 namespace Android.Locations
 {
-    public enum Accuracy { Fine = 1, Coarse = 2 }
+    public enum Accuracy { Fine = 1 }
     public enum Availability { OutOfService = 0, TemporarilyUnavailable = 1, Available = 2 }
 
     public class Criteria : Java.Lang.Object

@@ -39,7 +39,6 @@ namespace Java.Util
         public Locale(string tag) { Tag = tag; }
         public string Tag { get; }
         public static Locale Default => new Locale(CultureInfo.CurrentCulture.Name);
-        public override string ToString() => Tag;
     }
 }
 

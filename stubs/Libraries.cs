@@ -86,7 +86,7 @@ namespace Xamarin.Essentials
 
 namespace AndroidHUD
 {
-    public enum MaskType { None = 1, Clear, Black }
+    public enum MaskType { Black = 3 }
 
     /// <summary>The progress HUD: what Show shows stays until Dismiss; the user can cancel it.</summary>
     public class AndHUD
