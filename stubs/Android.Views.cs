@@ -39,7 +39,7 @@ namespace Android.Views
                 foreach (var resourceClass in assembly.GetTypes().Where(t => t.Name == "Resource"))
                 {
                     var field = Fields(resourceClass, "Layout").FirstOrDefault(f => (int)f.GetRawConstantValue() == resource);
-                    var name = layouts.FirstOrDefault(n => field != null && n.EndsWith(".layout." + field.Name + ".xml", StringComparison.OrdinalIgnoreCase));
+                    var name = field == null ? null : layouts.FirstOrDefault(n => n.EndsWith(".layout." + field.Name + ".xml", StringComparison.OrdinalIgnoreCase));
                     if (name == null)
                         continue;
                     var ids = Fields(resourceClass, "Id").ToDictionary(f => f.Name, f => (int)f.GetRawConstantValue());
