@@ -53,6 +53,7 @@ namespace Example.App
             ((ConnectivityManager)Application.Context.GetSystemService(Context.ConnectivityService)).ActiveNetwork = new Network(TransportType.Wifi);
             Console.WriteLine("Netzwerkstatus: " + system.getNetzwerkStatus());
 
+            Application.Device.GrantedPermissions.Add(Android.Manifest.Permission.SystemAlertWindow); // the user allows the overlay
             new LockScreenActivity().PerformCreate(null);
             new LockscreenBenachrichtigung().ZeigeBenachrichtigung("Termin", "Besprechung um 10 Uhr");
             var overlay = ((WindowManagerImpl)Application.Context.GetSystemService(Context.WindowService)).Views.Keys.Single();

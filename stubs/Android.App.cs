@@ -68,6 +68,8 @@ namespace Android.App
         public Activity() { Application.Device.Activities.Add(this); }
 
         public Window Window { get; } = new Window();
+        /// <summary>The intent that started the activity, set by the host that starts it.</summary>
+        public Intent Intent { get; set; } = new Intent();
         public bool IsFinishing { get; private set; }
         public bool TurnScreenOn { get; private set; }
         public bool Visible { get; private set; } = true;
@@ -106,25 +108,13 @@ namespace Android.App
 
     public class ActivityManager : Java.Lang.Object
     {
-        /// <summary>The app's task, its top activity the newest one that is not finishing.</summary>
-        public IList<AppTask> AppTasks
-        {
-            get
-            {
-                var top = Application.Device.Activities.LastOrDefault(a => !a.IsFinishing);
-                return top == null ? new List<AppTask>() : new List<AppTask> { new AppTask(new ComponentName(top.PackageName, top.GetType().FullName)) };
-            }
-        }
+        /// <summary>The app's one task while it has an activity that is not finishing.</summary>
+        public IList<AppTask> AppTasks =>
+            Application.Device.Activities.Any(a => !a.IsFinishing) ? new List<AppTask> { new AppTask() } : new List<AppTask>();
 
         public class AppTask : Java.Lang.Object
         {
-            public AppTask(ComponentName topActivity) { TaskInfo = new RecentTaskInfo { TopActivity = topActivity }; }
-            public RecentTaskInfo TaskInfo { get; }
-        }
-
-        public class RecentTaskInfo : Java.Lang.Object
-        {
-            public ComponentName TopActivity { get; set; }
+            public void FinishAndRemoveTask() => Application.Device.Activities.ForEach(a => a.Finish());
         }
     }
 

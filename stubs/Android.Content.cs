@@ -105,6 +105,7 @@ namespace Android.Content
         public Intent PutExtra(string name, object value) { extras[name] = value; return this; }
         public bool HasExtra(string name) => extras.ContainsKey(name);
         public string GetStringExtra(string name) => extras.TryGetValue(name, out var v) ? v as string : null;
+        public bool GetBooleanExtra(string name, bool defaultValue) => extras.TryGetValue(name, out var v) && v is bool b ? b : defaultValue;
         public int GetIntExtra(string name, int defaultValue) => extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue;
         public IList<string> GetStringArrayListExtra(string name) => extras.TryGetValue(name, out var v) ? v as IList<string> : null;
         public Java.Lang.Object GetParcelableExtra(string name) => extras.TryGetValue(name, out var v) ? v as Java.Lang.Object : null;

@@ -147,8 +147,12 @@ namespace Android.Locations
         public string GetBestProvider(Criteria criteria, bool enabledOnly) =>
             providers.Where(p => p.Value.Enabled || !enabledOnly).Select(p => p.Key).FirstOrDefault();
 
-        public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener) =>
+        public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener)
+        {
+            if (provider == null)
+                throw new System.ArgumentException("invalid provider: null");
             listeners.Add((provider, listener));
+        }
 
         public void RemoveUpdates(ILocationListener listener) => listeners.RemoveAll(l => l.Listener == listener);
 

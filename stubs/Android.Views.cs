@@ -132,8 +132,11 @@ namespace Android.Views
 
         public Display DefaultDisplay { get; } = new Display();
 
+        /// <summary>An overlay window needs the draw-over-apps permission, as on Android.</summary>
         public void AddView(View view, ViewGroup.LayoutParams param)
         {
+            if (param is WindowManagerLayoutParams p && p.Type == WindowManagerTypes.ApplicationOverlay && !Android.Provider.Settings.CanDrawOverlays(Application.Context))
+                throw new WindowManagerBadTokenException("Unable to add window -- permission denied for window type " + (int)p.Type);
             if (Views.ContainsKey(view))
                 throw new InvalidOperationException("View has already been added to the window manager.");
             Views[view] = param;
@@ -151,6 +154,11 @@ namespace Android.Views
             if (!Views.Remove(view))
                 throw new ArgumentException("View not attached to window manager");
         }
+    }
+
+    public class WindowManagerBadTokenException : Exception
+    {
+        public WindowManagerBadTokenException(string message) : base(message) { }
     }
 
     /// <summary>An activity's window; its content stays empty, as nothing sets it.</summary>

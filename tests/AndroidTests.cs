@@ -21,9 +21,10 @@ namespace Tests
         [Fact]
         public void Better_fixes_reach_the_app_while_running()
         {
-            Locations.SetTestProviderEnabled("gps", true);
             var manager = new GsGeolocationManager();
             var geolocation = new GsGeolocation();
+            manager.Start(geolocation);   // location off: no provider to ask yet
+            Locations.SetTestProviderEnabled("gps", true);
             manager.Start(geolocation);
 
             var fix = Fix("gps", 1700000000000, 10, 48.1);
@@ -99,6 +100,7 @@ namespace Tests
         {
             var activity = CreateLockScreen();
             Assert.Equal(Android.Provider.Settings.ActionManageOverlayPermission, Device.StartedActivities.Single().Action);
+            Device.GrantedPermissions.Add(Android.Manifest.Permission.SystemAlertWindow);
 
             new LockscreenBenachrichtigung().ZeigeBenachrichtigung("Termin", "Um 10 Uhr");
             Assert.Equal(("Termin", "Um 10 Uhr"), Overlay());
@@ -122,6 +124,16 @@ namespace Tests
             Device.SendBroadcast(new Intent(Intent.ActionScreenOff));
             Assert.Equal(("Title", "Nachricht"), Overlay());
             Assert.Equal("com.LockScreenBenachrichtigung.LockScreenActivity", Device.StartedActivities.Single().ClassName);
+
+            // After cancel the activity is finished: the one that the screen-off start creates shows the overlay.
+            Click(Resource.Id.btnCancel);
+            Device.SendBroadcast(new Intent(Intent.ActionScreenOff));
+            Assert.Empty(Windows.Views);
+            var neu = new LockScreenActivity { Intent = Device.StartedActivities.Last() };
+            neu.PerformCreate(null);
+            Assert.Equal(("Title", "Nachricht"), Overlay());
+            Click(Resource.Id.btnCancel);
+            Assert.True(neu.IsFinishing);
         }
 
         [Fact]
@@ -134,14 +146,22 @@ namespace Tests
             serv.OnCreate();
             serv.OnStartCommand(null, 0, 1);
             Assert.Equal(Android.Provider.Settings.ActionManageOverlayPermission, Device.StartedActivities.Single().Action);
+            Assert.Empty(Windows.Views);
+
+            Device.GrantedPermissions.Add(Android.Manifest.Permission.SystemAlertWindow);
+            serv.OnStartCommand(null, 0, 2);
             Assert.Equal(("Auftrag", "Neu"), Overlay());
             Click(Resource.Id.btnCancel);
             Assert.Empty(Windows.Views);
+            Assert.True(Main.IsFinishing);
 
-            serv.OnStartCommand(null, 0, 2);
+            serv.OnStartCommand(null, 0, 3);
             Assert.Empty(Windows.Views);
             Strings.ShowView = true;
-            serv.OnStartCommand(null, 0, 3);
+            serv.OnStartCommand(null, 0, 4);
+            Click(Resource.Id.btnCancel);   // the app has no task any more
+            Strings.ShowView = true;
+            serv.OnStartCommand(null, 0, 5);
             Click(Resource.Id.btnÖffnen);
             Assert.Empty(Windows.Views);
             Assert.Equal(Package + ".MainActivity", Device.StartedActivities.Last().ClassName);

@@ -64,7 +64,8 @@ namespace IXRITRA.XF.Platform.Android
 
         /// <summary>
         /// A second Start only swaps the receiver. Updates are requested once, every 1000 ms, with
-        /// no minimum distance.
+        /// no minimum distance. While no provider is enabled nothing is requested, and a later Start
+        /// tries again.
         /// </summary>
         public void Start(GsGeolocation gsGeolocation)
         {
@@ -73,8 +74,11 @@ namespace IXRITRA.XF.Platform.Android
             if (!isRunning)
             {
                 var provder = loc.GetBestProvider(new Criteria { Accuracy = Accuracy.Fine }, true);
-                loc.RequestLocationUpdates(provder, 1000, 0, this);
-                isRunning = true;
+                if (provder != null)
+                {
+                    loc.RequestLocationUpdates(provder, 1000, 0, this);
+                    isRunning = true;
+                }
             }
         }
 

@@ -184,7 +184,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
                     i++;
                 }
 
-                if (grantResults.Where(g => g == Permission.Granted).Count() == permissions.Count())
+                if (grantResults.Length > 0 && grantResults.Where(g => g == Permission.Granted).Count() == permissions.Count())
                 {
                     Hauptfenster.AppStarten();
                 }

@@ -237,6 +237,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 						resizedBitmap.Dispose();
 					}
 
+					using (finalBitmap)
 					using (var ms = new MemoryStream())
 					{
 						finalBitmap.Compress(Bitmap.CompressFormat.Jpeg, quality, ms);
@@ -294,6 +295,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 						resizedBitmap.Dispose();
 					}
 
+					using (finalBitmap)
 					using (var ms = new MemoryStream())
 					{
 						finalBitmap.Compress(Bitmap.CompressFormat.Jpeg, quality, ms);
@@ -348,6 +350,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 						resizedBitmap.Dispose();
 					}
 
+					using (finalBitmap)
 					using (var ms = new MemoryStream())
 					{
 						finalBitmap.Compress(Bitmap.CompressFormat.Jpeg, quality, ms);
@@ -402,9 +405,10 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 				return null;
 			}
 
+			string tempfilepath = null;
             try
 			{
-				string tempfilepath= System.IO.Path.GetTempFileName();
+				tempfilepath= System.IO.Path.GetTempFileName();
 				File.WriteAllBytes(tempfilepath, imageData);
 
 				using (ExifInterface exifInterface = new ExifInterface(tempfilepath))
@@ -419,13 +423,16 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 				}
 
                 imageData = File.ReadAllBytes(tempfilepath);
-                // This is skipped if an exception is thrown, and the temp file stays.
-                File.Delete(tempfilepath);
 			}
 			catch (Exception ex)
 			{
 				SerilogExtension.Logger.Error(ex, "SaveImageWithGpsTags");
 				return null;
+			}
+			finally
+			{
+				if (tempfilepath != null)
+					File.Delete(tempfilepath);
 			}
 
 			return imageData;

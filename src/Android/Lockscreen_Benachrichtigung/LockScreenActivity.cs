@@ -84,6 +84,9 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
                 , Format.Translucent) { Gravity = Flags.GravityFlag.Center };            
             base.OnCreate(savedInstanceState);
 
+            if (Intent.GetBooleanExtra(Intent.ActionScreenOff, false))
+                ShowNotification(Strings.Title, Strings.Content);
+
 
 
         }

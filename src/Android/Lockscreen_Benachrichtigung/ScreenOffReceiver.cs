@@ -7,15 +7,16 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
     [IntentFilter(new[] { Intent.ActionScreenOff })]
     public class ScreenOffReceiver : BroadcastReceiver
     {
-        // StartActivity returns before the activity exists, so ShowNotification uses whatever
-        // Instanz is already set. Title and text are fixed placeholders.
+        // StartActivity returns before the activity exists: a running Instanz shows the texts here,
+        // a new activity in its OnCreate. Title and text are fixed placeholders.
         public override void OnReceive(Context context, Intent intent)
         {
             Strings.Title = "Title";
             Strings.Content = "Nachricht";
             var benachrichtigungIntent = Intents.GetLockScreenActivityIntent();
             context.StartActivity(benachrichtigungIntent);
-            LockScreenActivity.Instanz.ShowNotification(Strings.Title, Strings.Content);
+            if (!LockScreenActivity.Instanz.IsFinishing)
+                LockScreenActivity.Instanz.ShowNotification(Strings.Title, Strings.Content);
         }
     }
 }

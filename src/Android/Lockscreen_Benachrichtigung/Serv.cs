@@ -16,7 +16,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
     /// <summary>
     /// Exported = false keeps other apps from starting the service.
     /// </summary>
-    [Service(Name = "com.LockScreenBenachrichtigung.Serv", IsolatedProcess = true, Exported = false)]
+    [Service(Name = "com.LockScreenBenachrichtigung.Serv", IsolatedProcess = false, Exported = false)]
     
     public class Serv : Service
     {
@@ -72,7 +72,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
         [return: GeneratedEnum]
         public override StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId)
         {          
-            // Opens the permission page and carries on, so AddView below still runs in this call.
+            // Opens the permission page; the overlay is added by a start after the permission is granted.
             if (!Settings.CanDrawOverlays(this))
             {
                 StartActivity(Intents.GetOverlayPermissionIntent());
@@ -80,7 +80,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
 
             // The view is removed first so it is never added twice. RemoveView throws when the
             // view is not attached, which is why it is caught.
-            if (Strings.ShowView)
+            if (Strings.ShowView && Settings.CanDrawOverlays(this))
             {
 
                 try
@@ -126,7 +126,8 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
             var activityManager = (ActivityManager)GetSystemService(ActivityService);
             var apps = activityManager.AppTasks;    
 
-            apps[0].TaskInfo.TopActivity.Dispose();
+            if (apps.Count > 0)
+                apps[0].FinishAndRemoveTask();
 
 
         }

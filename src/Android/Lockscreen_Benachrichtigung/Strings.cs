@@ -68,6 +68,8 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
             name.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.LockScreenActivity");
             name.SetFlags(ActivityFlags.SingleTop |
                           ActivityFlags.ReorderToFront);
+            // Tells a newly created LockScreenActivity to show Strings' texts.
+            name.PutExtra(Intent.ActionScreenOff, true);
 
             return name;
         }
