@@ -73,10 +73,10 @@ namespace IXRITRA.XF.Platform.Android
 
             if (!isRunning)
             {
-                var provder = loc.GetBestProvider(new Criteria { Accuracy = Accuracy.Fine }, true);
-                if (provder != null)
+                var provider = loc.GetBestProvider(new Criteria { Accuracy = Accuracy.Fine }, true);
+                if (provider != null)
                 {
-                    loc.RequestLocationUpdates(provder, 1000, 0, this);
+                    loc.RequestLocationUpdates(provider, 1000, 0, this);
                     isRunning = true;
                 }
             }

@@ -31,8 +31,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
                         return false;
                     }
                 }
-                var movies = lstBenötigteBerechtigungen.Where(x => Hauptfenster.activity.CheckSelfPermission(x) == Permission.Granted);
-                int count = movies.Count();
+                int count = lstBenötigteBerechtigungen.Count(x => Hauptfenster.activity.CheckSelfPermission(x) == Permission.Granted);
                 return count == lstBenötigteBerechtigungen.Count();
             }
             else
@@ -132,8 +131,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
             }
             else
             {
-                var movies = lstBenötigteBerechtigungen.Where(x => Hauptfenster.activity.CheckSelfPermission(x) == Permission.Granted);
-                int count = movies.Count();
+                int count = lstBenötigteBerechtigungen.Count(x => Hauptfenster.activity.CheckSelfPermission(x) == Permission.Granted);
                 if (count != lstBenötigteBerechtigungen.Count())
                 {
                     Hauptfenster.activity.RequestPermissions(lstBenötigteBerechtigungen.ToArray(), intGEORGRequestID);

@@ -364,8 +364,8 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 		{
 			if (Build.VERSION.SdkInt >= BuildVersionCodes.Gingerbread)
 			{
-				int zulu = Settings.Global.GetInt(Xamarin.Essentials.Platform.CurrentActivity.ContentResolver, Settings.Global.AutoTime, 0);
-				if (zulu == 1)
+				int autoTime = Settings.Global.GetInt(Xamarin.Essentials.Platform.CurrentActivity.ContentResolver, Settings.Global.AutoTime, 0);
+				if (autoTime == 1)
 					return true;
 				return false;
 			}
@@ -444,19 +444,19 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 			{
 				IXRITRA.Logging.SerilogExtension.TraceStart(IXRITRA.Logging.SerilogExtension.Logger, "UpdateÜberIXRITRAUpdaterStarten");
 				IXRITRA.Logging.SerilogExtension.Logger.Verbose("GetLaunchIntentForPackage(de.ixritra.ixritra_apps_updater)");
-				var intern = global::Android.App.Application.Context.PackageManager.GetLaunchIntentForPackage("de.ixritra.ixritra_apps_updater");
-				if (intern == null)
+				var intent = global::Android.App.Application.Context.PackageManager.GetLaunchIntentForPackage("de.ixritra.ixritra_apps_updater");
+				if (intent == null)
 				{
 					IXRITRA.Logging.SerilogExtension.Logger.Information("Internt == NULL; Wahrscheinlich ist App de.ixritra.ixritra_apps_updater nicht installiert");
 					IXRITRA.Logging.SerilogExtension.Logger.Information("Internt == NULL; ODER \t<queries>\t\t<package android:name=\"de.ixritra.ixritra_apps_updater\" />\t</queries>\r\n nicht definiert.");
 					return false;
 				}
 				IXRITRA.Logging.SerilogExtension.Logger.Information("PackageName = " + AppInfo.PackageName);
-				intern.PutExtra("PackageName", AppInfo.PackageName);
-				intern.AddFlags(ActivityFlags.NewTask);
+				intent.PutExtra("PackageName", AppInfo.PackageName);
+				intent.AddFlags(ActivityFlags.NewTask);
 
 				IXRITRA.Logging.SerilogExtension.Logger.Information("StartActivity()");
-				Xamarin.Essentials.Platform.CurrentActivity.StartActivity(intern);
+				Xamarin.Essentials.Platform.CurrentActivity.StartActivity(intent);
 				IXRITRA.Logging.SerilogExtension.TraceStop(IXRITRA.Logging.SerilogExtension.Logger, "UpdateÜberIXRITRAUpdaterStarten");
 				return true;
 			}

@@ -149,7 +149,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
             {
                 windowManager.RemoveView(view);
             }
-            catch (Exception z)
+            catch (Exception)
             {
 
 

@@ -87,7 +87,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
                 {
                     windowManager.RemoveView(view);
                 }
-                catch (Exception z)
+                catch (Exception)
                 {
 
                     
@@ -117,7 +117,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
             {
                 windowManager.RemoveView(view);
             }
-            catch (Exception z)
+            catch (Exception)
             {
 
 

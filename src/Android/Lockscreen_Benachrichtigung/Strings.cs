@@ -41,47 +41,47 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
         public static Intent GetMainActivityIntent()
         {
 
-            var name = new Intent(Intent.CategoryLauncher);
-            name.SetClassName(Strings.PackageName, Strings.MainActivityName);
+            var intent = new Intent(Intent.CategoryLauncher);
+            intent.SetClassName(Strings.PackageName, Strings.MainActivityName);
             // NewTask allows a start from a non-activity context. ClearTop with SingleTop reuses a
             // running instance.
-            name.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask | ActivityFlags.ClearTop);
+            intent.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask | ActivityFlags.ClearTop);
 
-            return name;
+            return intent;
         }
 
         public static Intent GetBenachrichtigungsServiceIntent()
         {
-            var name = new Intent(Intent.CategoryLauncher);
-            name.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.Serv");
-            name.SetFlags(ActivityFlags.NewTask |
-                          ActivityFlags.BroughtToFront |
-                          ActivityFlags.ReorderToFront |
-                          ActivityFlags.ClearTask);
+            var intent = new Intent(Intent.CategoryLauncher);
+            intent.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.Serv");
+            intent.SetFlags(ActivityFlags.NewTask |
+                            ActivityFlags.BroughtToFront |
+                            ActivityFlags.ReorderToFront |
+                            ActivityFlags.ClearTask);
 
-            return name;
+            return intent;
         }
 
         public static Intent GetLockScreenActivityIntent()
         {
-            var name = new Intent(Intent.CategoryLauncher);
-            name.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.LockScreenActivity");
-            name.SetFlags(ActivityFlags.SingleTop |
-                          ActivityFlags.ReorderToFront);
+            var intent = new Intent(Intent.CategoryLauncher);
+            intent.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.LockScreenActivity");
+            intent.SetFlags(ActivityFlags.SingleTop |
+                            ActivityFlags.ReorderToFront);
             // Tells a newly created LockScreenActivity to show Strings' texts.
-            name.PutExtra(Intent.ActionScreenOff, true);
+            intent.PutExtra(Intent.ActionScreenOff, true);
 
-            return name;
+            return intent;
         }
 
         public static Intent GetOverlayPermissionIntent()
         {
             // The "package:" URI opens the overlay setting for this app only.
-            var name = new Intent(global::Android.Provider.Settings.ActionManageOverlayPermission, global::Android.Net.Uri.Parse("package:" + Strings.PackageName));
-            name.SetFlags(ActivityFlags.NewTask);
+            var intent = new Intent(global::Android.Provider.Settings.ActionManageOverlayPermission, global::Android.Net.Uri.Parse("package:" + Strings.PackageName));
+            intent.SetFlags(ActivityFlags.NewTask);
 
 
-            return name;
+            return intent;
         }
 
 
