@@ -64,8 +64,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 
 		public void Beenden()
 		{
-			var MainActivity = Xamarin.Essentials.Platform.CurrentActivity;
-			MainActivity.FinishAffinity();
+			Xamarin.Essentials.Platform.CurrentActivity.FinishAffinity();
 		}
 
 		public void SetNavigationBarColor(Color Farbe)
@@ -207,8 +206,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 			try
 			{
 				var manager = (LocationManager)Xamarin.Essentials.Platform.CurrentActivity.GetSystemService(Context.LocationService);
-				bool enabled = manager.IsProviderEnabled(LocationManager.GpsProvider);
-				return enabled;
+				return manager.IsProviderEnabled(LocationManager.GpsProvider);
 			}
 			catch (Exception ex)
 			{
