@@ -205,7 +205,7 @@ namespace Android.App
         /// <summary>From API 26 a notification on a channel that does not exist is not posted.</summary>
         public void Notify(int id, Notification notification)
         {
-            if ((int)Build.VERSION.SdkInt >= 26 && !Channels.ContainsKey(notification.ChannelId))
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O && !Channels.ContainsKey(notification.ChannelId))
                 return;
             Notifications[id] = notification;
         }

@@ -12,7 +12,10 @@ namespace Android.OS
     {
         Gingerbread = 9,
         Lollipop = 21,
-        R = 30
+        M = 23,
+        O = 26,
+        R = 30,
+        S = 31
     }
 
     public static class Build

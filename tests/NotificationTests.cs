@@ -100,7 +100,7 @@ namespace Tests
         {
             Device.SdkInt = Android.OS.BuildVersionCodes.R;
             Assert.DoesNotContain(Android.Manifest.Permission.BluetoothConnect, GSBerechtigungen.GEOmobileBerechtigungen);
-            Device.SdkInt = (Android.OS.BuildVersionCodes)31;
+            Device.SdkInt = Android.OS.BuildVersionCodes.S;
             Assert.Contains(Android.Manifest.Permission.BluetoothConnect, GSBerechtigungen.GEOmobileBerechtigungen);
         }
 

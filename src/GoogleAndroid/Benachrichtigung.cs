@@ -19,7 +19,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
         /// </summary>
         public void KanalErstellen(string name, string Bezeichnung)
         {
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 var channelId = name.GetHashCode().ToString();
 

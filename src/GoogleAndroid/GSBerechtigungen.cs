@@ -21,7 +21,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 
         bool AlleRechteVorhanden()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 foreach (var benötigterRecht in lstBenötigteBerechtigungen)
                 {
@@ -84,7 +84,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
                 Berechtigungen.Add(Android.Manifest.Permission.AccessNetworkState);
                 Berechtigungen.Add(Android.Manifest.Permission.WakeLock);
 
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 31)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.S)
                 {
                     Berechtigungen.Add(Android.Manifest.Permission.BluetoothConnect);
                 }
@@ -149,7 +149,7 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
             if (!blnHintergrundberechtigungen)
                 return;
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 Intent intent = new Intent();
                 string packageName = Android.App.Application.Context.PackageName;
