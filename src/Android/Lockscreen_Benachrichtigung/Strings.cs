@@ -21,7 +21,6 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
         public static string PackageName = Application.Context.PackageName;
         /// <summary>
         /// These names must match the Name values in the [Service] and [Activity] attributes.
-        /// Intents repeats them as literals, so a rename has to change both.
         /// </summary>
         public const string ServiceName = "com.LockScreenBenachrichtigung.Serv";
         public const string LockScreenActivityName = "com.LockScreenBenachrichtigung.LockScreenActivity";
@@ -53,7 +52,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
         public static Intent GetBenachrichtigungsServiceIntent()
         {
             var intent = new Intent(Intent.CategoryLauncher);
-            intent.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.Serv");
+            intent.SetClassName(Strings.PackageName, Strings.ServiceName);
             intent.SetFlags(ActivityFlags.NewTask |
                             ActivityFlags.BroughtToFront |
                             ActivityFlags.ReorderToFront |
@@ -65,7 +64,7 @@ namespace IXRITRA.XF.Platform.Android.Lockscreen_Benachrichtigung
         public static Intent GetLockScreenActivityIntent()
         {
             var intent = new Intent(Intent.CategoryLauncher);
-            intent.SetClassName(Strings.PackageName, "com.LockScreenBenachrichtigung.LockScreenActivity");
+            intent.SetClassName(Strings.PackageName, Strings.LockScreenActivityName);
             intent.SetFlags(ActivityFlags.SingleTop |
                             ActivityFlags.ReorderToFront);
             // Tells a newly created LockScreenActivity to show Strings' texts.
