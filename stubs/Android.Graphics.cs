@@ -119,8 +119,6 @@ namespace Android.Graphics.Drawables
         public Color Color { get; set; }
     }
 
-    public class ShapeDrawable : Drawable { }
-
     public enum GradientType { LinearGradient = 0 }
     public enum ShapeType { Rectangle = 0 }
 

@@ -135,18 +135,17 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
 			window.SetStatusBarColor(Android.Graphics.Color.Transparent);
 
 			var gd = new GradientDrawable();
-			var sd = new ShapeDrawable();
 			gd.SetGradientType(GradientType.LinearGradient);
 			gd.SetGradientRadius(0);
 			gd.SetShape(ShapeType.Rectangle);
 			gd.SetOrientation(GradientDrawable.Orientation.LeftRight);
 			var colorInt = new int[] { new Android.Graphics.Color(greenColor.ToArgb()), new Android.Graphics.Color(greenColor.ToArgb()), Android.Graphics.Color.Black };
-			float[] votesPercent;
+			float[] offsets;
 			if (batteryPercentage == 0)
-				votesPercent = new float[] { 0, 0, 0 };
+				offsets = new float[] { 0, 0, 0 };
 			else
-				votesPercent = new float[] { 0, batteryPercentage / 100f - 0.005f, batteryPercentage / 100f + 0.005f };
-			gd.SetColors(colorInt, votesPercent);
+				offsets = new float[] { 0, batteryPercentage / 100f - 0.005f, batteryPercentage / 100f + 0.005f };
+			gd.SetColors(colorInt, offsets);
 			window.SetBackgroundDrawable(gd);
 		}
 
