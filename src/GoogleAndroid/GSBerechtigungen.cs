@@ -189,8 +189,8 @@ namespace IXRITRA.XF.Platform.GoogleAndroid
                 else
                 {
                     //Wenn noch Berechtigungen nicht gegeben sind, dann soll der gesamte App geschlossen werden
-                    Android.App.AlertDialog.Builder builder1 = new Android.App.AlertDialog.Builder(Hauptfenster.activity);
-                    var alert = builder1.Create();
+                    Android.App.AlertDialog.Builder builder = new Android.App.AlertDialog.Builder(Hauptfenster.activity);
+                    var alert = builder.Create();
                     alert.SetMessage("Sie haben nicht alle erforderlichen Berechtigungen gesetzt. Anwendung wird beendet.");
                     alert.SetButton2("OK", (c, ev) => { Hauptfenster.activity.Finish(); });
                     alert.SetOnCancelListener(new GSBerechtigungenAbbruchListener(Hauptfenster));
